@@ -46,3 +46,6 @@ public class LCVR : MonoBehaviour {
 		}
 	}
 }
+
+namespace LCVRKit { }
+namespace LCVRKitEx { }
