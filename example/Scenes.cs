@@ -30,6 +30,7 @@ public static partial class Scenes {
 		var g = new GameObject(name);
 		if (parent != null) g.transform.SetParent(parent.transform);
 		g.transform.localPosition = new Vector3(x, y, z);
+		g.transform.localRotation = Quaternion.identity;
 		return g;
 	}
 	static GameObject Ui(string name, GameObject parent = null) {
@@ -117,7 +118,7 @@ public static partial class Scenes {
 		// Their onClick calls menuScript.pushmenubutton(true) and (false).
 		m.menuButton = new[] { Img("ContinueButton", canvas, Spr("button")).gameObject, Img("NewGameButton", canvas, Spr("button")).gameObject };
 
-		var player = Obj("Player", null, 0, 0, -20);
+		var player = Obj("Player", null, 2.5f, 0, -20);
 		player.transform.rotation = Quaternion.Euler(0, 90, 0);
 		var ps = player.AddComponent<PlayerScript>();
 		var head = Rig(player);

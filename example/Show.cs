@@ -36,7 +36,7 @@ public static class Show {
 				case Image img when img.enabled:
 					parts.Add($"image {img.sprite?.name ?? "blank"} alpha={img.color.a:F2}"); break;
 				case Text txt when txt.enabled:
-					parts.Add($"text \"{txt.text.Replace("\n", "\\n")}\" alpha={txt.color.a:F2}"); break;
+					parts.Add($"text \"{txt.text.Replace("\n", "\\n")}\" " + (txt.color.r == 1 && txt.color.g == 1 && txt.color.b == 1 ? $"alpha={txt.color.a:F2}" : "colour " + txt.color)); break;
 				case Animator an when an.state != "" || an.parameters.Count > 0 || an.speed != 1:
 					parts.Add($"animator {an.runtimeAnimatorController?.name} state={an.state} speed={an.speed} "
 						+ string.Join(" ", an.parameters.Select(p => p.Key + "=" + p.Value))); break;

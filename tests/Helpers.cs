@@ -13,6 +13,8 @@ public abstract class SceneTest {
 		var path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
 		File.WriteAllText(path, prefs.Replace(' ', '\n'));
 		Environment.SetEnvironmentVariable("PLAYERPREFS", path);
+		foreach (var (name, value) in new[] { ("twoLenz", true), ("firstPlay", true), ("isMute", false) })
+			typeof(selectLenzScript).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
 		Commands.Open(scene, flags.Contains("gyro"), flags.Contains("android"));
 	}
 	protected static void Do(string commands) { foreach (var c in commands.Split(';')) Commands.Run(c.Trim()); }

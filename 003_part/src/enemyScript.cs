@@ -427,7 +427,8 @@ public class enemyScript : MonoBehaviour {
         }
         // Speed-up interval in seconds: stage 1 gives 30, stage 12 gives 19, and every stage from
         // 20 on gives 11. There are at most 5 steps until setStartPos is called with startStage
-        // true. For example, stage 12 adds 1.75 every 19 s, so up to +8.75.
+        // true, which also drops the speed back to its start. For example, stage 12 adds 1.75
+        // every 19 s, so up to +8.75.
         float speedTimer = 30 - (sNum - 1);
         if (enemySpeedTimer >= speedTimer && enemySpeedCount < 5)
         {
@@ -525,6 +526,7 @@ public class enemyScript : MonoBehaviour {
     if (startStage)
     {
       enemySpeedCount = 0;
+      agentSpeed = agentSpeedOri;
       // Stages 5-8 get the first tier. Every other stage below 13, including 1-4, gets 16/8/4. The
       // field defaults apply only if this is never called with startStage true.
       if (stageNum > 4 && stageNum < 9)
