@@ -1,6 +1,63 @@
+// The host's part: the opening scenes, the kit's example scene and the character viewer, built as the player would load them.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
 public static partial class Scenes {
-	static void Select() { }
-	static void StartGate() { }
+	/// <summary>Lens select. The UI buttons' onClick calls: setLenz(true/false), soundButtonPressed(true/false),
+	/// settingBtPressed, manual1btPressed, manual2btPressed and creditsPressed (true opens, false closes), and
+	/// ContactButton's openMailerScript.goMailer.</summary>
+	static void Select() {
+		var canvas = Ui("Canvas");
+		var s = Obj("Select").AddComponent<selectLenzScript>();
+		s.loadingText = Txt("LoadingText", canvas, "NOW LOADING");
+		Img("OneLensButton", canvas, Spr("onelens"));
+		Img("TwoLensButton", canvas, Spr("twolens"));
+		s.Manual1 = Many(2, i => Spr("manual1_" + i));
+		s.Manual2 = Many(3, i => Spr("manual2_" + i));
+		s.manualPanel = Img("ManualPanel", canvas);
+		s.manualImg = Img("ManualImage", s.manualPanel.gameObject);
+		s.smallBt = new[] { Spr("button_on"), Spr("button_off") };
+		s.SoundSp = new[] { Spr("sound_on"), Spr("sound_off") };
+		s.SoundImg = Img("SoundImage", canvas, s.SoundSp[0]);
+		s.soundBt = Many(2, i => Img(i == 0 ? "SoundOnButton" : "SoundOffButton", canvas, s.smallBt[i]));
+		s.soundText = Many(2, i => Txt(i == 0 ? "SoundOnText" : "SoundOffText", s.soundBt[i].gameObject, i == 0 ? "ON" : "OFF"));
+		Img("SettingButton", canvas, Spr("setting"));
+		Image Panel(string name, string scroll) {
+			var b = Img(name, canvas, Spr(name.ToLower()));
+			if (scroll != null) Img(scroll, b.gameObject, Spr(scroll.ToLower())).rectTransform.anchoredPosition = new Vector2(0, -200);
+			return b;
+		}
+		s.SettingBase = Panel("SettingBase", null);
+		var contact = Img("ContactButton", s.SettingBase.gameObject, Spr("contact")).gameObject.AddComponent<openMailerScript>();
+		contact.verNum = "ver 1.0.0";
+		s.manual1Base = Panel("Manual1Base", "Manual1Scroll");
+		s.manual1Sc = s.manual1Base.transform.GetChild(0).GetComponent<Image>();
+		s.manual2Base = Panel("Manual2Base", "Manual2Scroll");
+		s.manual2Sc = s.manual2Base.transform.GetChild(0).GetComponent<Image>();
+		s.creditsBase = Panel("CreditsBase", "CreditsScroll");
+		s.creditsSc = s.creditsBase.transform.GetChild(0).GetComponent<Image>();
+	}
+
+	/// <summary>Start gate: the start button straight ahead and to the right of the head, 45 degrees off.</summary>
+	static void StartGate() {
+		var head = Rig(Obj("Player"));
+		var s = Obj("StartMenu").AddComponent<startmenuScript>();
+		s.cam = head.CenterEye;
+		s.startButtonMtl = new[] { Mat("startbutton"), Mat("startbutton_lit") };
+		s.loadingMtl = Mat("loading");
+		var button = Shape("StartButton", null, s.startButtonMtl[0], 5, 0, 5);
+		button.AddComponent<SphereCollider>().radius = 1;
+		s.startButtonObj = new[] { button };
+		s.tapObj = new[] { Shape("TapMark", null, Mat("tap"), 5, 1.5f, 5) };
+		var canvas = Ui("Canvas");
+		s.loadingbarUI = Many(2, i => {
+			var ui = Img("LoadingBarUI" + i, canvas, Spr("loadingframe")).gameObject;
+			Img("LoadingBar" + i, ui, Spr("loadingbar")).gameObject.tag = "loadingbar";
+			return ui;
+		});
+	}
+
 	static void Kit() { }
 	static void Santa() { }
 }
