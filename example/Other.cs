@@ -58,6 +58,56 @@ public static partial class Scenes {
 		});
 	}
 
-	static void Kit() { }
+	/// <summary>The kit's example: a sprite, three gaze markers with a receiver and a popup label, two levers with an
+	/// indicator, and a bobbing tag, around a head at the origin looking north.</summary>
+	static void Kit() {
+		var head = Rig(null);
+		var canvas = Ui("Canvas");
+		var popup = Obj("Popup").AddComponent<LCVRPopupLabel>();
+		var label = Txt("PopupLabel", canvas, "");
+		label.gameObject.SetActive(false);
+		Set(popup, "label", label);
+
+		var sheet = new Texture2D(256, 128) { name = "sheet" };
+		var sprite = Obj("Sprite", null, 0, 2, 6).AddComponent<LCVRSprite>();
+		Set(sprite, "sprite", Sprite.Create(sheet, new Rect(64, 0, 64, 64), new Vector2(0.5f, 0.5f)));
+		Shape("Tag", sprite.gameObject, Mat("tag"), 0, 0.8f, 0).AddComponent<LCVRTagAction>();
+
+		var receiver = Obj("MarkerReceiver").AddComponent<LCVRMarkerUIReceiver>();
+		var markers = Many(3, i => {
+			float yaw = (i - 1) * 30 * Mathf.Deg2Rad;
+			var m = Obj("Marker" + i, null, 5 * Mathf.Sin(yaw), 0, 5 * Mathf.Cos(yaw)).AddComponent<LCVRMarkerUI>();
+			Set(m, "baseSprite", Spr("markerbase"));
+			Set(m, "gaugeSprite", Spr("markergauge"));
+			if (i == 2) Set(m, "type", System.Enum.Parse(typeof(LCVRMarkerUI).GetNestedType("TYPE", System.Reflection.BindingFlags.NonPublic), "LINEAR"));
+			var go = m.gameObject;
+			Set(m, "onSelected", Event(() => receiver.OnSelected(go), () => popup.Show(go.name)));
+			return m;
+		});
+		Set(receiver, "markerUIs", markers);
+
+		var levers = Obj("LeverReceiver").AddComponent<LCVRLeverUIReceiver>();
+		var indicator = Obj("Indicator", head.gameObject, 0, -0.3f, 1).AddComponent<LCVRIndicator>();
+		Set(indicator, "eye", head.LeftEye);
+		var pair = Many(2, i => {
+			float yaw = (i == 0 ? -60 : 60) * Mathf.Deg2Rad;
+			var l = Shape(i == 0 ? "LeverA" : "LeverB", null, Mat("lever"), 5 * Mathf.Sin(yaw), 0, 5 * Mathf.Cos(yaw)).AddComponent<LCVRLeverUI>();
+			Set(l, "rotTarget", Shape(l.name + "Handle", l.gameObject, Mat("handle"), 0, 0.5f, 0).transform);
+			var go = l.gameObject;
+			Set(l, "onSelected", Event(() => levers.OnSelected(go)));
+			return l;
+		});
+		Set(levers, "leverA", pair[0]);
+		Set(levers, "leverB", pair[1]);
+		Set(levers, "indicator", indicator);
+		Set(indicator, "target", pair[0].transform);
+	}
+
+	/// <summary>A UnityEvent holding the persistent calls of the inspector.</summary>
+	static UnityEngine.Events.UnityEvent Event(params UnityEngine.Events.UnityAction[] calls) {
+		var e = new UnityEngine.Events.UnityEvent();
+		foreach (var c in calls) e.AddListener(c);
+		return e;
+	}
 	static void Santa() { }
 }

@@ -42,6 +42,15 @@ public static class Show {
 						+ string.Join(" ", an.parameters.Select(p => p.Key + "=" + p.Value))); break;
 				case AudioSource au when au.isPlaying:
 					parts.Add("playing " + au.clip.name); break;
+				case MeshFilter mf when mf.sharedMesh?.vertexCount > 0:
+					parts.Add($"mesh {mf.sharedMesh.vertexCount} vertices, indices per submesh "
+						+ string.Join("/", Enumerable.Range(0, mf.sharedMesh.subMeshCount).Select(i => mf.sharedMesh.GetIndices(i).Length))); break;
+				case LCVRTagAction tag:
+					parts.Add($"bobbing at y={tag.transform.localPosition.y:F3}"); break;
+				case LCVRMarkerBase marker:
+					parts.Add(marker.GetType().Name + (marker.enabled ? " on" : " off")); break;
+				case LCVRIndicator ind:
+					parts.Add($"pointing {ind.transform.localEulerAngles.z:F0} degrees"); break;
 				case ParticleSystem ps when ps.enableEmission:
 					parts.Add("emitting"); break;
 				case PlayerScript p:
@@ -54,6 +63,8 @@ public static class Show {
 			}
 			if (go.transform is RectTransform rt && (rt.anchoredPosition.x != 0 || rt.anchoredPosition.y != 0)) parts.Add("at " + rt.anchoredPosition);
 			if (go.transform.localScale != Vector3.one) parts.Add("scale " + go.transform.localScale);
+			if (parts.Count > 0 && go.GetComponent<Renderer>() != null && Quaternion.Angle(go.transform.localRotation, Quaternion.identity) > 0.01f)
+				parts.Add("rot " + go.transform.localEulerAngles);
 			if (parts.Count == 0) continue;
 			var what = string.Join("; ", parts);
 			if (what == run) { last = go.name; count++; continue; }
