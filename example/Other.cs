@@ -109,5 +109,37 @@ public static partial class Scenes {
 		foreach (var c in calls) e.AddListener(c);
 		return e;
 	}
-	static void Santa() { }
+	/// <summary>The character viewer: a camera with GUIConrtol_St and CamControl, six models and four lights.</summary>
+	static void Santa() {
+		Screen.width = 1280; Screen.height = 720;
+		var camera = Obj("Main Camera", null, 0, 1, -5);
+		camera.AddComponent<Camera>();
+		var gui = camera.AddComponent<GUIConrtol_St>();
+		var cam = camera.AddComponent<CamControl>();
+		var controllers = new[] { new RuntimeAnimatorController { name = "viewer" }, new RuntimeAnimatorController { name = "interactive" } };
+		var names = new[] { "Santa_00", "Santa_00_low", "Santa_00_SD", "Santa_01", "Santa_01_low", "Santa_01_SD" };
+		gui.chrModel = Many(6, i => {
+			var model = Obj(names[i]);
+			model.AddComponent<Animator>().runtimeAnimatorController = controllers[0];
+			var control = model.AddComponent<SantaAnimatorControl>();
+			control.animController = controllers;
+			control.bodyTexture = Many(3, k => Tex(names[i] + "_color" + k));
+			// A small mesh of its own: fewer vertices and triangles for the low and SD models.
+			int vertices = 24 >> (i % 3), triangles = 36 >> (i % 3);
+			var mesh = new Mesh { name = names[i], vertices = new Vector3[vertices] };
+			mesh.triangles = Enumerable.Range(0, triangles * 3).Select(k => k % vertices).ToArray();
+			var body = Obj(names[i] + "_body", model).AddComponent<SkinnedMeshRenderer>();
+			body.sharedMesh = mesh;
+			body.sharedMaterial = Mat(names[i] + "_body", control.bodyTexture[0]);
+			control.itemObj = Shape(names[i] + "_item", model, Mat("present"), 0.3f, 1, 0.3f);
+			control.itemObj.SetActive(false);
+			if (i > 0) model.SetActive(false);
+			return model;
+		});
+		cam.target = gui.chrModel[0].transform;
+		gui.stateName = new[] { "Idle", "Walk", "Run", "Jump", "Guard", "Damage", "Failed", "Success", "Take", "Throw", "Present",
+			"SpecialThrow", "Wave", "Bow", "Sit", "Sleep", "Dance", "Laugh", "Cry", "LookAround", "Point", "Clap", "WalkWithItem" };
+		gui.needItem = gui.stateName.Select(n => n == "Throw" || n == "Present" || n == "SpecialThrow" || n == "WalkWithItem" ? 1 : 0).ToArray();
+		gui.lightObj = Many(4, i => { var l = Obj("Light" + i, null, i - 2, 3, -2); l.AddComponent<Light>(); return l; });
+	}
 }

@@ -14,13 +14,13 @@ public class SantaAnimatorControl : MonoBehaviour {
 	public float runSpeed = 4.0f;
 	public float turnSpeed = 120.0f;
 
-	private Animator anim;
 	private bool interactive = false;
 	private bool haveItem = false;
 	private int texIdx = 0;
 
-	void Awake () {
-		anim = GetComponent<Animator>();
+	// Read on each call: GUIConrtol_St also switches models that are inactive and have not woken yet.
+	private Animator anim {
+		get { return GetComponent<Animator>(); }
 	}
 
 	public void ControllerChange(int idx){
