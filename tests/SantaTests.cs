@@ -102,9 +102,11 @@ public class SantaTests : SceneTest {
 		Tap("Camera Zoom");
 		Wait(0.1f);
 		Assert.Equal(2f, Distance(), 2);
+		Input.mousePosition = new Vector3(640, 360, 0);
 		Do("drag 100 0");
 		Assert.Equal(30f, cam.eulerAngles.y, 1);
 		Tap("Cam Rotate ON");
+		Input.mousePosition = new Vector3(640, 360, 0);
 		Do("drag 100 0");
 		Assert.Equal(30f, cam.eulerAngles.y, 1);
 		Assert.Contains(GUI.controls, c => c.text == "Cam Rotate OFF");
