@@ -59,9 +59,9 @@ public static partial class Scenes {
 	}
 
 	/// <summary>The kit's example: a sprite, three gaze markers with a receiver and a popup label, two levers with an
-	/// indicator, and a bobbing tag, around a head at the origin looking north.</summary>
+	/// indicator, and a bobbing tag, around a head at the origin looking north. Its lens asks for the 1D map.</summary>
 	static void Kit() {
-		var head = Rig(null);
+		var head = Rig(null, true);
 		var canvas = Ui("Canvas");
 		var popup = Obj("Popup").AddComponent<LCVRPopupLabel>();
 		var label = Txt("PopupLabel", canvas, "");

@@ -62,14 +62,16 @@ public static partial class Scenes {
 	static Camera Cam(string name, GameObject parent) => Obj(name, parent).AddComponent<Camera>();
 
 	/// <summary>The kit's rig: LCVR with one LCVRHead, its three eyes, the lens on the centre eye and mouse rotation.</summary>
-	static LCVRHead Rig(GameObject parent) {
+	static LCVRHead Rig(GameObject parent, bool use1DDistortionMap = false) {
 		var lcvr = Obj("LCVR", parent).AddComponent<LCVR>();
 		var head = Obj("LCVRHead", lcvr.gameObject).AddComponent<LCVRHead>();
 		Set(head, "leftEye", Cam("LeftEye", head.gameObject));
 		Set(head, "rightEye", Cam("RightEye", head.gameObject));
 		var center = Cam("CenterEye", head.gameObject);
 		center.enabled = false;
-		center.gameObject.AddComponent<LCVRLens>().HMDType = LCVRLens.HMD_TYPE.HACOSCO_DX;
+		var lens = center.gameObject.AddComponent<LCVRLens>();
+		lens.HMDType = LCVRLens.HMD_TYPE.HACOSCO_DX;
+		Set(lens, "use1DDistortionMap", use1DDistortionMap);
 		Set(head, "centerEye", center);
 		head.gameObject.AddComponent<LCVRHeadMouseRotation>();
 		Set(lcvr, "heads", new[] { head });

@@ -45,6 +45,9 @@ public static class Show {
 				case MeshFilter mf when mf.sharedMesh?.vertexCount > 0:
 					parts.Add($"mesh {mf.sharedMesh.vertexCount} vertices, indices per submesh "
 						+ string.Join("/", Enumerable.Range(0, mf.sharedMesh.subMeshCount).Select(i => mf.sharedMesh.GetIndices(i).Length))); break;
+				case LCVRLens lens when Field(lens, "distortionTexture") != null:
+					var map = (Texture2D)lens.GetType().GetField("distortionTexture", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lens);
+					parts.Add($"lens {lens.HMDType} map {map.width}x{map.height} refilled {map.appliedCount - 1} times, texel at 3/4 width {map.GetPixel(map.width * 3 / 4, map.height / 2)}"); break;
 				case LCVRTagAction tag:
 					parts.Add($"bobbing at y={tag.transform.localPosition.y:F3}"); break;
 				case LCVRMarkerBase marker:

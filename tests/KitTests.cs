@@ -81,6 +81,15 @@ public class KitTests : SceneTest {
 		Wait(0.1f);
 		var lens = Get<LCVRLens>("CenterEye");
 		var map = (Texture2D)Field(lens, "distortionTexture");
+		Assert.Equal((2048, 1), (map.width, map.height));
+		Assert.Equal("LCVRKit/LCVRLens1D", ((Material)Field(lens, "material")).shader.name);
+		Assert.Equal(lens.DistortionCurve.Evaluate(1000 * Mathf.Sqrt(2) / 2048), Decode(map.GetPixel(1000, 0)), 5);
+
+		Open("kit", flags: "android");
+		Wait(0.1f);
+		Assert.Contains(Host.Log, l => l.Contains("use1DDistortionMap is not supported on Android."));
+		lens = Get<LCVRLens>("CenterEye");
+		map = (Texture2D)Field(lens, "distortionTexture");
 		var material = (Material)Field(lens, "material");
 		Assert.Equal("LCVRKit/LCVRLens", material.shader.name);
 		Assert.Same(map, material.GetTexture("_DistMap"));
@@ -95,20 +104,6 @@ public class KitTests : SceneTest {
 		Assert.Equal(lens.DistortionCurve.Evaluate(Radius(500, 300)), Decode(map.GetPixel(500, 300)), 5);
 		Do("call LCVRHead LCVRHead ToggleViewMode; wait 0.1");
 		Assert.Equal(640, material.GetTexture("_MainTex").width);
-
-		Open("kit");
-		SetField(Get<LCVRLens>("CenterEye"), "use1DDistortionMap", true);
-		Wait(0.1f);
-		map = (Texture2D)Field(Get<LCVRLens>("CenterEye"), "distortionTexture");
-		Assert.Equal((2048, 1), (map.width, map.height));
-		Assert.Equal("LCVRKit/LCVRLens1D", ((Material)Field(Get<LCVRLens>("CenterEye"), "material")).shader.name);
-		Assert.Equal(Get<LCVRLens>("CenterEye").DistortionCurve.Evaluate(1000 * Mathf.Sqrt(2) / 2048), Decode(map.GetPixel(1000, 0)), 5);
-
-		Open("kit", flags: "android");
-		SetField(Get<LCVRLens>("CenterEye"), "use1DDistortionMap", true);
-		Wait(0.1f);
-		Assert.Equal(360, ((Texture2D)Field(Get<LCVRLens>("CenterEye"), "distortionTexture")).height);
-		Assert.Contains(Host.Log, l => l.Contains("use1DDistortionMap is not supported on Android."));
 	}
 
 	[Fact]

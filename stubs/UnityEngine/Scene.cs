@@ -154,9 +154,9 @@ namespace UnityEngine {
 			this.width = width; this.height = height; this.format = format;
 			pixels = new Color[width * height];
 		}
+		/// <summary>Both formats hold channels from 0 to 1; RGB24 has no alpha.</summary>
 		public void SetPixel(int x, int y, Color c) {
-			if (format == TextureFormat.RGB24) c.a = 1;
-			pixels[y * width + x] = c;
+			pixels[y * width + x] = new Color(Mathf.Clamp01(c.r), Mathf.Clamp01(c.g), Mathf.Clamp01(c.b), format == TextureFormat.RGB24 ? 1 : Mathf.Clamp01(c.a));
 		}
 		public Color GetPixel(int x, int y) => pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
 		public void Apply() => appliedCount++;
