@@ -12,7 +12,6 @@ namespace UnityEngine {
 		public Vector3 point;
 		public float distance;
 		public Collider collider;
-		public Transform transform => collider?.transform;
 	}
 	public class Collider : Component { public bool enabled = true; }
 	public class SphereCollider : Collider {
@@ -74,7 +73,6 @@ namespace UnityEngine {
 		public float stateStartTime;
 		public void SetBool(string name, bool value) => parameters[name] = value;
 		public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
-		public void SetFloat(string name, float value) => parameters[name] = value;
 		public void SetTrigger(string name) => parameters[name] = "trigger";
 		public void Play(string stateName, int layer = -1, float normalizedTime = 0) { state = stateName; stateStartTime = Time.time; }
 		/// <summary>A hash of 0 replays the current state.</summary>

@@ -20,7 +20,6 @@ namespace UnityEngine {
 	public struct Vector3 {
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) : this(x, y, 0) { }
 		public static Vector3 zero => new Vector3(0, 0, 0);
 		public static Vector3 one => new Vector3(1, 1, 1);
 		public static Vector3 up => new Vector3(0, 1, 0);
@@ -131,24 +130,20 @@ namespace UnityEngine {
 		public static float Sin(float f) => (float)Math.Sin(f);
 		public static float Cos(float f) => (float)Math.Cos(f);
 		public static float Tan(float f) => (float)Math.Tan(f);
-		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 		public static float Sqrt(float f) => (float)Math.Sqrt(f);
 		public static float Abs(float f) => Math.Abs(f);
 		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
 		public static float Log(float f, float p) => (float)Math.Log(f, p);
 		public static float Min(float a, float b) => a < b ? a : b;
-		public static float Max(float a, float b) => a > b ? a : b;
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0, 1);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-		public static float Repeat(float t, float length) => t - (float)Math.Floor(t / length) * length;
 	}
 
 	public struct Color {
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public static Color white => new Color(1, 1, 1);
-		public static Color black => new Color(0, 0, 0);
 		public static Color red => new Color(1, 0, 0);
 		public static Color yellow => new Color(1, 0.92156863f, 0.015686275f);
 		public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";

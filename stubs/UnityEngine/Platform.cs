@@ -19,7 +19,6 @@ namespace UnityEngine {
 	}
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch {
-		public int fingerId;
 		public Vector2 position;
 		public TouchPhase phase;
 	}
@@ -43,7 +42,6 @@ namespace UnityEngine {
 		public static bool GetMouseButtonUp(int b) => !mouseHeld[b] && mouseBefore[b];
 		public static bool GetKey(KeyCode k) => keysHeld.Contains(k);
 		public static bool GetKeyDown(KeyCode k) => keysHeld.Contains(k) && !keysBefore.Contains(k);
-		public static bool GetKeyUp(KeyCode k) => !keysHeld.Contains(k) && keysBefore.Contains(k);
 		public static int touchCount => touches.Count;
 		public static Touch GetTouch(int i) => touches[i];
 

@@ -27,7 +27,6 @@ namespace UnityEngine {
 			p?.children.Add(this);
 			position = pos; rotation = rot;
 		}
-		public int childCount => children.Count;
 		public Transform GetChild(int i) => children[i];
 		public Vector3 position {
 			get => parent == null ? localPosition : parent.TransformPoint(localPosition);
@@ -54,7 +53,6 @@ namespace UnityEngine {
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
 		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 		public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
-		public void LookAt(Transform target) => LookAt(target.position);
 		public void LookAt(Vector3 point) { if ((point - position).sqrMagnitude > 0) rotation = Quaternion.LookRotation(point - position); }
 	}
 
