@@ -6,8 +6,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public static class Show {
-	static string Field(object o, string name) =>
-		o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.GetValue(o)?.ToString();
+	static object Field(object o, string name) =>
+		o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.GetValue(o);
 
 	static string Mat(Material m) {
 		if (m == null) return "none";
@@ -45,8 +45,7 @@ public static class Show {
 				case MeshFilter mf when mf.sharedMesh?.vertexCount > 0:
 					parts.Add($"mesh {mf.sharedMesh.vertexCount} vertices, indices per submesh "
 						+ string.Join("/", Enumerable.Range(0, mf.sharedMesh.subMeshCount).Select(i => mf.sharedMesh.GetIndices(i).Length))); break;
-				case LCVRLens lens when Field(lens, "distortionTexture") != null:
-					var map = (Texture2D)lens.GetType().GetField("distortionTexture", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lens);
+				case LCVRLens lens when Field(lens, "distortionTexture") is Texture2D map:
 					parts.Add($"lens {lens.HMDType} map {map.width}x{map.height} refilled {map.appliedCount - 1} times, texel at 3/4 width {map.GetPixel(map.width * 3 / 4, map.height / 2)}"); break;
 				case LCVRTagAction tag:
 					parts.Add($"bobbing at y={tag.transform.localPosition.y:F3}"); break;

@@ -40,7 +40,7 @@ public class GameTests : SceneTest {
 		Assert.Equal(3, Int("stageNum"));
 
 		Open("game", "HighStage=3");
-		typeof(selectLenzScript).GetField("twoLenz", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
+		SetStatic<selectLenzScript>("twoLenz", false);
 		Do("wait 11; tap; wait 1.2");
 		Assert.True(Obj("ContinueButton").activeSelf && Obj("NewGameButton").activeSelf);
 		Do("call Menu menuScript pushmenubutton false; wait 1.2");

@@ -13,29 +13,23 @@ public abstract class SceneTest {
 		var path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
 		File.WriteAllText(path, prefs.Replace(' ', '\n'));
 		Environment.SetEnvironmentVariable("PLAYERPREFS", path);
-		foreach (var (name, value) in new[] { ("twoLenz", true), ("firstPlay", true), ("isMute", false) })
-			typeof(selectLenzScript).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
+		foreach (var (name, value) in new[] { ("twoLenz", true), ("firstPlay", true), ("isMute", false) }) SetStatic<selectLenzScript>(name, value);
 		Commands.Open(scene, flags.Contains("gyro"), flags.Contains("android"));
 	}
 	protected static void Do(string commands) { foreach (var c in commands.Split(';')) Commands.Run(c.Trim()); }
 	protected static void Wait(float seconds) => Host.Run(seconds);
 	protected static GameObject Obj(string name) => Host.objects.First(o => o.name == name);
 	protected static T Get<T>(string name) => Obj(name).GetComponent<T>();
-	protected static object Field(object o, string name) {
-		for (var t = o.GetType(); t != null; t = t.BaseType) {
-			var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) return f.GetValue(o);
-		}
+	/// <summary>A field of the object's type or its bases, private ones included.</summary>
+	static FieldInfo Find(Type type, string name) {
+		for (var t = type; t != null; t = t.BaseType)
+			if (t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return f;
 		throw new ArgumentException(name);
 	}
-	protected static void SetField(object o, string name, object value) {
-		for (var t = o.GetType(); t != null; t = t.BaseType) {
-			var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) { f.SetValue(o, value); return; }
-		}
-		throw new ArgumentException(name);
-	}
-	protected static bool Shown(string name) => Obj(name).activeInHierarchy && Obj(name).GetComponents<Behaviour>().Concat<object>(Obj(name).GetComponents<Renderer>())
-		.Any(c => c is UnityEngine.UI.Graphic g ? g.enabled : c is Renderer r && r.enabled);
+	protected static object Field(object o, string name) => Find(o.GetType(), name).GetValue(o);
+	protected static void SetField(object o, string name, object value) => Find(o.GetType(), name).SetValue(o, value);
+	protected static void SetStatic<T>(string name, object value) => Find(typeof(T), name).SetValue(null, value);
+	protected static bool Shown(string name) => Obj(name).activeInHierarchy
+		&& Obj(name).GetComponents<Component>().Any(c => c is UnityEngine.UI.Graphic g ? g.enabled : c is Renderer r && r.enabled);
 	protected static void NoErrors() => Assert.Empty(Host.Errors);
 }
