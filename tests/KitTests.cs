@@ -109,6 +109,9 @@ public class KitTests : SceneTest {
 	[Fact]
 	public void GazedMarkersFireOnceShowTheirNameAndAllRestartAfterTheThird() {
 		Open("kit", flags: "gyro");
+		Look(180);
+		Wait(2);
+		Assert.DoesNotContain(Host.Log, line => line.Contains("OnSelected"));
 		Look(0);
 		Wait(1.7f);
 		Assert.False(Obj("PopupLabel").activeSelf);
@@ -166,10 +169,10 @@ public class KitTests : SceneTest {
 		Wait(0.1f);
 		Assert.Equal(new Vector2(0.5f, 0.5f).ToString(), mesh.uv[0].ToString());
 		Assert.Equal(new Vector3(-0.5f, -0.5f, 0), mesh.vertices[0]);
-		Look(90);
+		Look(30);
 		SetField(Get<LCVRSprite>("Sprite"), "rotationZ", 0f);
 		Wait(0.1f);
-		Assert.Equal(new Vector3(0, 0.5f, 0.5f), mesh.vertices[0]);
+		Assert.Equal(0f, Vector3.Distance(Quaternion.Euler(0, 30, 0) * new Vector3(-0.5f, 0.5f, 0), mesh.vertices[0]), 4);
 		Assert.Equal(1f, LCVRMath.CalcDistancePointAndLine(new Vector3(0, 1, 0), Vector3.zero, new Vector3(2, 0, 0)), 5);
 		Assert.Equal(4f, LCVRMath.CalcDistancePointAndLine(new Vector3(3, 4, 0), Vector3.zero, new Vector3(1, 0, 0)), 5);
 	}
