@@ -104,6 +104,15 @@ public class KitTests : SceneTest {
 		Assert.Equal(lens.DistortionCurve.Evaluate(Radius(500, 300)), Decode(map.GetPixel(500, 300)), 5);
 		Do("call LCVRHead LCVRHead ToggleViewMode; wait 0.1");
 		Assert.Equal(640, material.GetTexture("_MainTex").width);
+
+		var shader = System.IO.Path.Combine(System.AppContext.BaseDirectory, "LCVRLens1D.shader");
+		System.IO.File.Move(shader, shader + ".off");
+		try {
+			Open("kit");
+			Do("call LCVRHead LCVRHead ToggleViewMode; wait 0.1");
+		} finally { System.IO.File.Move(shader + ".off", shader); }
+		Assert.Contains(Host.Log, l => l.Contains("LCVRLens shader not found!"));
+		NoErrors();
 	}
 
 	[Fact]

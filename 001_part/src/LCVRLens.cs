@@ -239,15 +239,20 @@ public class LCVRLens : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		if (dirty) {
+		if (dirty && distortionTexture != null) {
 			// Refills the existing texture rather than creating a new one, so the material's
-			// _DistMap binding stays valid; before Start the texture is null.
+			// _DistMap binding stays valid; before Start, or without the shader, the texture is null.
 			updateDistortionTexture(distortionTexture);
 			dirty = false;
 		}
 	}
 
 	void OnRenderImage (RenderTexture source, RenderTexture destination) {
+		// Without the shader no material is made, so the image passes through as it is.
+		if (material == null) {
+			Graphics.Blit(source,destination);
+			return;
+		}
 		material.SetTexture("_MainTex",source);
 		Graphics.Blit(source,destination,material);
 	}

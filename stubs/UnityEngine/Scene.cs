@@ -167,7 +167,10 @@ namespace UnityEngine {
 	}
 
 	/// <summary>There is no renderer: a blit draws nothing.</summary>
-	public static class Graphics { public static void Blit(Texture source, RenderTexture dest, Material mat) { } }
+	public static class Graphics {
+		public static void Blit(Texture source, RenderTexture dest) { }
+		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
+	}
 	public static class Gizmos { public static Color color; public static void DrawWireSphere(Vector3 center, float radius) { } }
 
 	public enum TextAnchor { UpperLeft, MiddleCenter }
