@@ -182,6 +182,11 @@ public class KitTests : SceneTest {
 		SetField(Get<LCVRSprite>("Sprite"), "rotationZ", 0f);
 		Wait(0.1f);
 		Assert.Equal(0f, Vector3.Distance(Quaternion.Euler(0, 30, 0) * new Vector3(-0.5f, 0.5f, 0), mesh.vertices[0]), 4);
+		Look(0);
+		Obj("Sprite").transform.rotation = Quaternion.Euler(40, 0, 0);
+		SetField(Get<LCVRSprite>("Sprite"), "rotationZ", 90f);
+		Wait(0.1f);
+		Assert.Equal(0f, Vector3.Distance(new Vector3(-0.5f, -0.5f, 0), Obj("Sprite").transform.TransformDirection(mesh.vertices[0])), 4);
 		Assert.Equal(1f, LCVRMath.CalcDistancePointAndLine(new Vector3(0, 1, 0), Vector3.zero, new Vector3(2, 0, 0)), 5);
 		Assert.Equal(4f, LCVRMath.CalcDistancePointAndLine(new Vector3(3, 4, 0), Vector3.zero, new Vector3(1, 0, 0)), 5);
 	}

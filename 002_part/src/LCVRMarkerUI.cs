@@ -135,9 +135,10 @@ public class LCVRMarkerUI : LCVRMarkerBase {
         // The angle within the current eighth-turn is mapped onto a square edge with tan, so the
         // fan edge sweeps at a constant angle rate. Example: t = 0.0625 gives tan(pi/4) * 0.5 =
         // 0.5, which becomes 1.0 after the +0.5 offset, so the point sits exactly at the corner.
-        var t2 = Mathf.Tan(Mathf.PI * 2 * (t % 0.125f)) * 0.5f;
-        // In the first eighth the moving point starts at the top midpoint, so 0.5 is added. In
-        // later even eighths it starts at a corner and needs no offset.
+        // In an eighth that starts at a corner the point lies 0.5 - tan(pi/4 - angle) * 0.5 from it.
+        var t2 = (t % 0.25f) < 0.125f ? Mathf.Tan(Mathf.PI * 2 * (t % 0.125f)) * 0.5f : 0.5f - Mathf.Tan(Mathf.PI / 4 - Mathf.PI * 2 * (t % 0.125f)) * 0.5f;
+        // In the eighths that start at an edge midpoint 0.5 is added. Those that start at a corner
+        // need no offset.
         if (t < 0.125f) {
             t2 += 0.5f;
             vertices[2] = Vector3.Lerp(positions[0], positions[1], t2);
@@ -235,9 +236,11 @@ public class LCVRMarkerUI : LCVRMarkerBase {
         // Destroy is not allowed in edit mode, so the editor path uses DestroyImmediate.
         if (Application.isEditor) {
             GameObject.DestroyImmediate(mesh);
+            foreach (var material in materials ?? new Material[0]) GameObject.DestroyImmediate(material);
         }
         else {
             GameObject.Destroy(mesh);
+            foreach (var material in materials ?? new Material[0]) GameObject.Destroy(material);
         }
     }
     private void doStart() {

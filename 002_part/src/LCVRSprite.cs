@@ -53,9 +53,11 @@ public class LCVRSprite : MonoBehaviour {
     private void OnDestroy() {
         if (Application.isEditor) {
             GameObject.DestroyImmediate(this.mesh);
+            GameObject.DestroyImmediate(this.material);
         }
         else {
             GameObject.Destroy(this.mesh);
+            GameObject.Destroy(this.material);
         }
     }
     /// <summary>
@@ -132,12 +134,11 @@ public class LCVRSprite : MonoBehaviour {
         /// </summary>
         private static Vector3[] computeBillboardVertices(Transform transform, float rotationZ) {
             var target = Camera.current.transform;
-            var direction = target.forward;
+            var direction = transform.InverseTransformDirection(target.forward);
             var right = transform.InverseTransformDirection(target.right);
             var up = transform.InverseTransformDirection(target.up);
             if (rotationZ != 0.0f) {
-                // The axis is the camera's world forward, while right and up are in local space,
-                // so the rotation is exact only when the transform itself has no rotation.
+                // The axis is the camera's forward in local space, like right and up.
                 var rotation = Quaternion.AngleAxis(rotationZ, direction);
                 right = rotation * right;
                 up = rotation * up;
