@@ -211,16 +211,9 @@ public class PlayerScript : MonoBehaviour {
         eScript[i].modeChange("timeup");
       }
       eScript[i].setStartPos(stageNum, true);
-      startEnemy(i);
+      eScript[i].enemyFlag(true);
     }
     isPlay = true;
-  }
-
-  // enemyFlag(false) stops the agent, and only Resume lets it walk again.
-  void startEnemy(int i)
-  {
-    eScript[i].enemyFlag(true);
-    enemyObj[i].GetComponent<NavMeshAgent>().Resume();
   }
 
   void stopEnemies()
@@ -246,7 +239,7 @@ public class PlayerScript : MonoBehaviour {
     for (int i = 0; i < eScript.Length; i++)
     {
       eScript[i].setStartPos(stageNum, false);
-      startEnemy(i);
+      eScript[i].enemyFlag(true);
     }
     isPlay = true;
   }

@@ -582,6 +582,10 @@ public class enemyScript : MonoBehaviour {
       agent.velocity = Vector3.zero;
       agent.Stop();
     }
+    else
+    {
+      agent.Resume();
+    }
   }
   //大きくする場所指定
   public void bigDotDefine(Vector3[] v3,Vector3[] vs3)
