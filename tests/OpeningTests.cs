@@ -9,7 +9,8 @@ public class OpeningTests : SceneTest {
 	static void Select(string call) => Do("call Select selectLenzScript " + call);
 	static float Y(string name) => ((RectTransform)Obj(name).transform).anchoredPosition.y;
 
-	/// <summary>The manual slides shown, in order, until scene 1 takes over.</summary>
+	static float lastSlideTime;
+	/// <summary>The manual slides shown, in order, until scene 1 takes over; lastSlideTime is how long the last one stayed.</summary>
 	static List<string> Slides(bool twoLenses) {
 		Open("select");
 		Do("wait 0.5");
@@ -17,15 +18,17 @@ public class OpeningTests : SceneTest {
 		var seen = new List<string>();
 		for (int i = 0; i < 600 && Host.LoadedScene == 0; i++) {
 			var s = Get<Image>("ManualImage").sprite.name;
-			if (seen.LastOrDefault() != s) seen.Add(s);
+			if (seen.LastOrDefault() != s) { seen.Add(s); lastSlideTime = Time.time; }
 			Host.Step();
 		}
+		lastSlideTime = Time.time - lastSlideTime;
 		return seen;
 	}
 
 	[Fact]
 	public void LensChoiceShowsItsOwnSlidesThenTheTitleInItsViewMode() {
 		Assert.Equal(new[] { "manual2_0", "manual2_1", "manual2_2" }, Slides(true));
+		Assert.InRange(lastSlideTime, 3f, 3.2f);
 		Wait(0.1f);
 		Assert.Equal(LCVRHead.VIEW_MODE.SIDE_BY_SIDE, Get<LCVRHead>("LCVRHead").ViewMode);
 		Assert.Equal(new[] { "manual1_0", "manual1_1" }, Slides(false));
@@ -44,7 +47,7 @@ public class OpeningTests : SceneTest {
 		Assert.Equal("sound_off", Get<Image>("SoundImage").sprite.name);
 		Do("wait 0.5");
 		Select("setLenz true");
-		Wait(8);
+		Wait(11);
 		Assert.Equal(1, Host.LoadedScene);
 		Assert.Equal(0f, AudioListener.volume);
 	}

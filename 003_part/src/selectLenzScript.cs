@@ -111,7 +111,7 @@ public class selectLenzScript : MonoBehaviour {
 					manualCut++;
 					isCut=true;
 				}
-				if(manualCut==maxManCut){
+				if(manualCut==maxManCut && nowTime>=manualTime){
 					pushFlag = false;
 					asyncOp.allowSceneActivation = true;
 				}else if(nowTime>=manualTime){
