@@ -21,10 +21,10 @@ public class TitleTests : SceneTest {
 		Wait(10f);
 		Assert.True(Shown("DotImage") && Shown("DotAnime") && Shown("PMAnime"));
 		Assert.True(Get<Animator>("PMAnime").GetBool("isAnime"));
-		Wait(16f);
+		Wait(17f);
 		Assert.True(Shown("MonsterCharaE3") && Shown("MonsterNameE3"));
 		Assert.False(Shown("MonsterCharaJ3"));
-		Wait(17f);
+		Wait(20f);
 		Assert.Equal("12,345", Get<Text>("ScoreText0").text);
 		Assert.Equal("800", Get<Text>("ScoreText1").text);
 		Assert.True(Shown("ScoreText4"));

@@ -256,9 +256,8 @@ public class menuScript : MonoBehaviour {
                             }
                             flag=true;
                         }
-                        // NowTime is not reset here or in the next step, so step 3 ends at once
-                        // and step 4's 12 s is measured from the start of step 2.
                         if(NowTime>=CutTime){
+                            NowTime=0;
                             Cutnum=3;
                             CutTime=1f;
                             flag=false;
@@ -269,6 +268,7 @@ public class menuScript : MonoBehaviour {
                             flag=true;
                         }
                         if(NowTime>=CutTime){
+                            NowTime=0;
                             Cutnum=4;
                             CutTime=12f;
                             flag=false;
@@ -586,7 +586,8 @@ public class menuScript : MonoBehaviour {
 
                     // A tap is a release within 1 s that never turned into a swipe. Upper starts
                     // the saved stage and lower starts stage 1.
-                    if(holdTime <= 1f && menuArea){
+                    if(holdTime <= 1f && menuArea && !centerButton){
+                        centerButton=true;
                         if(MenuUpper){
                             Debug.Log("Upper Tapped");
                             ContinueText.color = redColor;
@@ -740,7 +741,7 @@ public class menuScript : MonoBehaviour {
 
     /// <summary>
     /// Button handler for the non-side-by-side menu: true means continue and false means new game.
-    /// centerButton is never cleared, so only the first press has any effect.
+    /// centerButton is never cleared, so only the first press or menu tap has any effect.
     /// </summary>
     public void pushmenubutton(bool bb){
         if(sidebyside)return;
