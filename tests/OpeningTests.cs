@@ -16,12 +16,13 @@ public class OpeningTests : SceneTest {
 		Do("wait 0.5");
 		Select("setLenz " + twoLenses);
 		var seen = new List<string>();
+		float shownAt = 0;
 		for (int i = 0; i < 600 && Host.LoadedScene == 0; i++) {
 			var s = Get<Image>("ManualImage").sprite.name;
-			if (seen.LastOrDefault() != s) { seen.Add(s); lastSlideTime = Time.time; }
+			if (seen.LastOrDefault() != s) { seen.Add(s); shownAt = Time.time; }
 			Host.Step();
 		}
-		lastSlideTime = Time.time - lastSlideTime;
+		lastSlideTime = Time.time - shownAt;
 		return seen;
 	}
 

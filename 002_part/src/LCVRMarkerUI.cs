@@ -136,7 +136,8 @@ public class LCVRMarkerUI : LCVRMarkerBase {
         // fan edge sweeps at a constant angle rate. Example: t = 0.0625 gives tan(pi/4) * 0.5 =
         // 0.5, which becomes 1.0 after the +0.5 offset, so the point sits exactly at the corner.
         // In an eighth that starts at a corner the point lies 0.5 - tan(pi/4 - angle) * 0.5 from it.
-        var t2 = (t % 0.25f) < 0.125f ? Mathf.Tan(Mathf.PI * 2 * (t % 0.125f)) * 0.5f : 0.5f - Mathf.Tan(Mathf.PI / 4 - Mathf.PI * 2 * (t % 0.125f)) * 0.5f;
+        var angle = Mathf.PI * 2 * (t % 0.125f);
+        var t2 = (t % 0.25f) < 0.125f ? Mathf.Tan(angle) * 0.5f : 0.5f - Mathf.Tan(Mathf.PI / 4 - angle) * 0.5f;
         // In the eighths that start at an edge midpoint 0.5 is added. Those that start at a corner
         // need no offset.
         if (t < 0.125f) {
