@@ -37,14 +37,16 @@ public static partial class Scenes {
 		if (parent != null) g.transform.SetParent(parent.transform);
 		return g;
 	}
-	/// <summary>A serialized field, private ones included, as the scene file holds it.</summary>
-	static void Set(object target, string field, object value) {
-		for (var t = target.GetType(); t != null; t = t.BaseType) {
-			var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) { f.SetValue(target, value); return; }
+	/// <summary>A field of the type or its bases, private and static ones included.</summary>
+	public static FieldInfo FieldOf(Type type, string field) {
+		for (var t = type; t != null; t = t.BaseType) {
+			var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (f != null) return f;
 		}
 		throw new ArgumentException(field);
 	}
+	/// <summary>A serialized field, private ones included, as the scene file holds it.</summary>
+	static void Set(object target, string field, object value) => FieldOf(target.GetType(), field).SetValue(target, value);
 	static Texture2D Tex(string name) => new Texture2D(4, 4) { name = name };
 	static Sprite Spr(string name) => Sprite.Create(Tex(name), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
 	static Material Mat(string name, Texture tex = null) { var m = new Material((Shader)null) { name = name }; if (tex != null) m.mainTexture = tex; return m; }

@@ -1,13 +1,11 @@
 // The host's part: the screen in words, for the `show` command and the tests.
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 
 public static class Show {
-	static object Field(object o, string name) =>
-		o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)?.GetValue(o);
+	static object Field(object o, string name) => Scenes.FieldOf(o.GetType(), name).GetValue(o);
 
 	static string Mat(Material m) {
 		if (m == null) return "none";
@@ -76,7 +74,10 @@ public static class Show {
 		Flush();
 		foreach (var (kind, rect, text) in GUI.controls)
 			sb.AppendLine($"GUI {kind} {rect} \"{text.Replace("\n", "\\n")}\""
-				+ (kind == "Button" ? $" tap {rect.x + rect.width / 2:F0} {UnityEngine.Screen.height - rect.y - rect.height / 2:F0}" : ""));
+				+ (kind == "Button" ? " tap " + TapPoint(rect) : ""));
 		return sb.ToString();
 	}
+
+	/// <summary>The centre of an IMGUI control, in the pixels from the bottom left that `tap` takes.</summary>
+	public static string TapPoint(Rect r) => $"{r.x + r.width / 2:F0} {UnityEngine.Screen.height - r.y - r.height / 2:F0}";
 }

@@ -74,7 +74,7 @@ public class EnemyRuleTests : SceneTest {
 		Wait(19 * 5);
 		Assert.Equal(4 + 5 * 1.75f, (float)Field(E(0), "agentSpeed"), 3);
 		Assert.Equal(8.5f, (float)Field(Get<PlayerScript>("Player"), "speed"), 3);
-		foreach (var o in Host.objects.ToArray()) if (o.tag == "dot" || o.tag == "bigdot") o.SetActive(false);
+		ClearDots();
 		Wait(0.1f);
 		Assert.Equal(4f, (float)Field(E(0), "agentSpeed"), 3);
 		Assert.Equal(6f, (float)Field(Get<PlayerScript>("Player"), "speed"), 3);

@@ -15,7 +15,6 @@ public class GameTests : SceneTest {
 		Open("game", prefs, "gyro");
 		Do(look + "; wait 0.1; call Player PlayerScript initGame " + stage);
 	}
-	static void ClearDots() { foreach (var o in Host.objects.Where(o => o.tag == "dot" || o.tag == "bigdot")) o.SetActive(false); }
 	static void Catch(int enemy) { Obj("Enemy" + enemy).transform.position = Obj("Player").transform.position; Host.Step(); }
 
 	[Fact]

@@ -7,8 +7,7 @@ public class SantaTests : SceneTest {
 
 	/// <summary>Taps the IMGUI control of the last frame that shows this text.</summary>
 	static void Tap(string text) {
-		var r = GUI.controls.First(c => c.text == text).rect;
-		Do($"tap {r.x + r.width / 2} {Screen.height - r.y - r.height / 2}");
+		Do("tap " + Show.TapPoint(GUI.controls.First(c => c.text == text).rect));
 	}
 	static string Page => GUI.controls.First(c => c.kind == "Box" && c.text.Contains("/")).text;
 	static string[] States => GUI.controls.Where(c => c.kind == "Button" && c.rect.y < 200 && c.rect.width == 120 && c.rect.x < 1000).Select(c => c.text).ToArray();
