@@ -43,7 +43,7 @@ public class LCVRLens : MonoBehaviour {
 	HMD_TYPE hmdType = HMD_TYPE.HACOSCO_DX;
 
 	float deg2Tan(float x){
-		return Mathf.Tan (0.0174532925f * x);
+		return Mathf.Tan (Mathf.Deg2Rad * x);
 	}
 
 	void updateHMD(){
