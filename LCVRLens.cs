@@ -163,8 +163,8 @@ public class LCVRLens : MonoBehaviour {
 
 				float alpha = 1;
 
-				float screenTexposX=(float)x / (float)width + screenDiffX;
-				float screenTexposY=(float)y / (float)height + screenDiffY;				
+				float screenTexposX=(float)x / width + screenDiffX;
+				float screenTexposY=(float)y / height + screenDiffY;				
 				// Alpha 0 marks pixels whose shifted sample would fall outside the source image.
 				if ((screenTexposX < 0) || (1 < screenTexposX)||(screenTexposY < 0)||(1 < screenTexposY)) {
 					alpha = 0;
@@ -175,7 +175,6 @@ public class LCVRLens : MonoBehaviour {
 				float loBit = 0;				
 				
 				float sign = 1;
-				float dAlpha = alpha;
 				
 				if (distance < 0) {
 					distance = -distance;
@@ -190,7 +189,7 @@ public class LCVRLens : MonoBehaviour {
 				hiBit = Mathf.Pow (2, log - n);
 				loBit = (n + 128) / 255.0f;
 				
-				Color dstColor = new Color (hiBit, loBit, sign, dAlpha);
+				Color dstColor = new Color (hiBit, loBit, sign, alpha);
 
 				texture.SetPixel(x, y,dstColor);
 			}

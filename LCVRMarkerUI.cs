@@ -129,9 +129,9 @@ public class LCVRMarkerUI : LCVRMarkerBase {
             0, 4, 5,
             0, 5, 6,
         };
-        // If t reaches 1.0, none of the branches below run, indices_ keeps the full length, and
+        // If t reaches 1.0, none of the branches below run, indexCount keeps the full length, and
         // the full square is drawn.
-        var indices_ = indices.Length;
+        var indexCount = indices.Length;
         // The angle within the current eighth-turn is mapped onto a square edge with tan, so the
         // fan edge sweeps at a constant angle rate. Example: t = 0.0625 gives tan(pi/4) * 0.5 =
         // 0.5, which becomes 1.0 after the +0.5 offset, so the point sits exactly at the corner.
@@ -144,49 +144,49 @@ public class LCVRMarkerUI : LCVRMarkerBase {
             t2 += 0.5f;
             vertices[2] = Vector3.Lerp(positions[0], positions[1], t2);
             uvs[2] = Vector2.Lerp(gaugeUVs[0], gaugeUVs[1], t2);
-            indices_ = 3;
+            indexCount = 3;
         }
         else if (t < 0.25f) {
             vertices[3] = Vector3.Lerp(positions[1], positions[3], t2);
             uvs[3] = Vector2.Lerp(gaugeUVs[1], gaugeUVs[3], t2);
-            indices_ = 6;
+            indexCount = 6;
         }
         else if (t < (0.25f + 0.125f)) {
             t2 += 0.5f;
             vertices[3] = Vector3.Lerp(positions[1], positions[3], t2);
             uvs[3] = Vector2.Lerp(gaugeUVs[1], gaugeUVs[3], t2);
-            indices_ = 6;
+            indexCount = 6;
         }
         else if (t < 0.5f) {
             vertices[4] = Vector3.Lerp(positions[3], positions[2], t2);
             uvs[4] = Vector2.Lerp(gaugeUVs[3], gaugeUVs[2], t2);
-            indices_ = 9;
+            indexCount = 9;
         }
         else if (t < (0.5f + 0.125f)) {
             t2 += 0.5f;
             vertices[4] = Vector3.Lerp(positions[3], positions[2], t2);
             uvs[4] = Vector2.Lerp(gaugeUVs[3], gaugeUVs[2], t2);
-            indices_ = 9;
+            indexCount = 9;
         }
         else if (t < (0.5f + 0.25f)) {
             vertices[5] = Vector3.Lerp(positions[2], positions[0], t2);
             uvs[5] = Vector2.Lerp(gaugeUVs[2], gaugeUVs[0], t2);
-            indices_ = 12;
+            indexCount = 12;
         }
         else if (t < (0.25f + 0.5f + 0.125f)) {
             t2 += 0.5f;
             vertices[5] = Vector3.Lerp(positions[2], positions[0], t2);
             uvs[5] = Vector2.Lerp(gaugeUVs[2], gaugeUVs[0], t2);
-            indices_ = 12;
+            indexCount = 12;
         }
         else if (t < 1.0f) {
             vertices[6] = Vector3.Lerp(positions[0], positions[1], t2);
             uvs[6] = Vector2.Lerp(gaugeUVs[0], gaugeUVs[1], t2);
-            indices_ = 15;
+            indexCount = 15;
         }
-        var gaugeIndices = new int[indices_];
+        var gaugeIndices = new int[indexCount];
         // BlockCopy counts in bytes, hence the multiply by sizeof(int).
-        Buffer.BlockCopy(indices, 0, gaugeIndices, 0, indices_ * sizeof(int));
+        Buffer.BlockCopy(indices, 0, gaugeIndices, 0, indexCount * sizeof(int));
 
         mesh.subMeshCount = 2;
         mesh.vertices = vertices;

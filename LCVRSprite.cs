@@ -115,12 +115,12 @@ public class LCVRSprite : MonoBehaviour {
         private static Rect uvRect(Sprite sprite) {
             var uvRect = new Rect(0, 0, 1, 1);
             if (sprite != null) {
-                var spriteWidth = sprite.texture.width;
-                var spriteHeight = sprite.texture.height;
+                var textureWidth = sprite.texture.width;
+                var textureHeight = sprite.texture.height;
                 var rect = sprite.rect;
                 uvRect = new Rect(
-                    rect.x / spriteWidth, sprite.rect.y / spriteHeight,
-                    sprite.rect.width / spriteWidth, sprite.rect.height / spriteHeight);
+                    rect.x / textureWidth, rect.y / textureHeight,
+                    rect.width / textureWidth, rect.height / textureHeight);
             }
             else {
                 uvRect = new Rect(0, 0, 1, 1);
