@@ -280,7 +280,7 @@ public class PlayerScript : MonoBehaviour {
       }
     }
     PlayerPrefs.Save();
-    selectLenzScript.setFlag(false);
+    selectLenzScript.setFirstPlay(false);
     Application.LoadLevel(1);
   }
 

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Title-screen state machine driven from Update. OPnum picks the phase (see the table above init),
 /// Cutnum is the step inside a phase, and NowTime counts up to CutTime before each step advances.
-/// Any code that changes OPnum must also reset NowTime, Cutnum, CutTime and flag, or the new phase
+/// Any code that changes OPnum must also reset NowTime, Cutnum, CutTime and shown, or the new phase
 /// starts mid-step.
 /// </summary>
 public class menuScript : MonoBehaviour {
@@ -47,16 +47,16 @@ public class menuScript : MonoBehaviour {
     private int OPnum=-1,Cutnum;
     private float NowTime,CutTime;
     /// <summary>
-    /// flag makes each step's "show" block run once on the step's first frame. Every transition
+    /// shown is set once a step's "show" block has run on the step's first frame. Every transition
     /// clears it so the next step can show its own elements.
     /// </summary>
-    private bool flag;
+    private bool shown;
     /// <summary>
-    /// flagnum counts finished passes of phase 1 (0 shows the J texts, 1 shows the E texts).
-    /// flagnum0 is the sub-step within one monster or score row, and flagnum1 is the monster or
+    /// passNum counts finished passes of phase 1 (0 shows the J texts, 1 shows the E texts).
+    /// stepNum is the sub-step within one monster or score row, and rowNum is the monster or
     /// score row index.
     /// </summary>
-    private int flagnum,flagnum0,flagnum1;
+    private int passNum,stepNum,rowNum;
 
     /// <summary>
     /// True while the upper entry (continue) is selected and false for the lower one (new game).
@@ -153,13 +153,13 @@ public class menuScript : MonoBehaviour {
         cText.SetActive(false);
 
         //ハイスコアの値を格納する配列に値を代入
-        int [] num = new int[5]{PlayerPrefs.GetInt("HighScore", 0),PlayerPrefs.GetInt("Score2nd", 0),PlayerPrefs.GetInt("Score3rd", 0),PlayerPrefs.GetInt("Score4th", 0),PlayerPrefs.GetInt("Score5th", 0)};
+        int [] scores = new int[5]{PlayerPrefs.GetInt("HighScore", 0),PlayerPrefs.GetInt("Score2nd", 0),PlayerPrefs.GetInt("Score3rd", 0),PlayerPrefs.GetInt("Score4th", 0),PlayerPrefs.GetInt("Score5th", 0)};
 
         //ハイスコアの値をセットし表示
-        for(int ii=0;ii<num.Length;ii++){//ハイスコアの値
+        for(int ii=0;ii<scores.Length;ii++){//ハイスコアの値
             // "N0" adds group separators and no decimals, so 12345 shows as "12,345" in a
             // comma-grouping culture.
-            SCORETEXT[ii].text=num[ii].ToString("N0");
+            SCORETEXT[ii].text=scores[ii].ToString("N0");
             SCORETEXT[ii].enabled=false;
             SCOREINDEX[ii].enabled=false;
         }
@@ -171,8 +171,8 @@ public class menuScript : MonoBehaviour {
     // Update is called once per frame
     void Update () {
 
-        // Runs on the first Update rather than in Start, so selectLenzScript.getFlag is read one
-        // frame later.
+        // Runs on the first Update rather than in Start, so selectLenzScript.getFirstPlay is read
+        // one frame later.
         if(!initFlag){
             init();
         }
@@ -181,11 +181,11 @@ public class menuScript : MonoBehaviour {
             switch(OPnum){
                 case 0:
                     NowTime+=Time.deltaTime;
-                    if(!flag){
+                    if(!shown){
                         LogoImage.enabled=true;
                         tapText.SetActive(true);
                         cText.SetActive(true);
-                        flag=true;
+                        shown=true;
                     }
                     // The logo stays up for CutTime, which is 5 s when entered from phases 101 or
                     // 200.
@@ -195,87 +195,87 @@ public class menuScript : MonoBehaviour {
                         Cutnum=0;
                         CutTime=1f;
                         LogoImage.enabled=false;
-                        flag=false;
+                        shown=false;
                     }
                     break;
                 case 1:
                     NowTime+=Time.deltaTime;
                     if(Cutnum==0){
-                        if(!flag){
+                        if(!shown){
                             CN.enabled=true;
-                            flag=true;
+                            shown=true;
                         }
                         if(NowTime>=CutTime){
                             NowTime=0;
                             Cutnum=1;
                             CutTime=0.75f;
-                            flag=false;
+                            shown=false;
                         }
                     }else if(Cutnum==1){
-                        if(!flag){
+                        if(!shown){
                             // Each monster is revealed in three 0.5–0.75 s beats: picture, then
-                            // character line, then name. flagnum picks the J texts on the first
+                            // character line, then name. passNum picks the J texts on the first
                             // pass and the E texts on the second.
-                            if(flagnum0==0){
-                                MonsterImage[flagnum1].enabled=true;
-                            }else if(flagnum0==1){
-                                if(flagnum==0)MonsterCharaJ[flagnum1].enabled=true;
-                                else MonsterCharaE[flagnum1].enabled=true;
-                            }else if(flagnum0==2){
-                                if(flagnum==0)MonsterNameJ[flagnum1].enabled=true;
-                                else MonsterNameE[flagnum1].enabled=true;
+                            if(stepNum==0){
+                                MonsterImage[rowNum].enabled=true;
+                            }else if(stepNum==1){
+                                if(passNum==0)MonsterCharaJ[rowNum].enabled=true;
+                                else MonsterCharaE[rowNum].enabled=true;
+                            }else if(stepNum==2){
+                                if(passNum==0)MonsterNameJ[rowNum].enabled=true;
+                                else MonsterNameE[rowNum].enabled=true;
                             }
-                            flag=true;
+                            shown=true;
                         }
                         if(NowTime>=CutTime){
                             NowTime=0;
-                            flagnum0++;
-                            if(flagnum0>2){
-                                flagnum0=0;
-                                flagnum1++;
+                            stepNum++;
+                            if(stepNum>2){
+                                stepNum=0;
+                                rowNum++;
                             }
-                            // A beat that begins a new monster (flagnum0 back to 0) lasts 0.75 s,
+                            // A beat that begins a new monster (stepNum back to 0) lasts 0.75 s,
                             // and the other two last 0.5 s.
-                            CutTime = (flagnum0!=0) ? 0.5f : 0.75f;
+                            CutTime = (stepNum!=0) ? 0.5f : 0.75f;
                             // Leaves after the last monster. Every monster array needs
                             // MonsterImage.Length entries.
-                            if(flagnum1==MonsterImage.Length){
+                            if(rowNum==MonsterImage.Length){
                                 Cutnum=2;
                                 CutTime=1f;
-                                flagnum1=0;
+                                rowNum=0;
                             }
-                            flag=false;
+                            shown=false;
                         }
                     }else if(Cutnum==2){
-                        if(!flag){
+                        if(!shown){
                             for(int ii=0;ii<Dot.Length;ii++){
                                 Dot[ii].enabled=true;
                             }
                             for(int ii=0;ii<DotText.Length;ii++){
                                 DotText[ii].enabled=true;
                             }
-                            flag=true;
+                            shown=true;
                         }
                         if(NowTime>=CutTime){
                             NowTime=0;
                             Cutnum=3;
                             CutTime=1f;
-                            flag=false;
+                            shown=false;
                         }
                     }else if(Cutnum==3){
-                        if(!flag){
+                        if(!shown){
                             DotAnime.GetComponent<SpriteRenderer>().enabled=true;
-                            flag=true;
+                            shown=true;
                         }
                         if(NowTime>=CutTime){
                             NowTime=0;
                             Cutnum=4;
                             CutTime=12f;
-                            flag=false;
+                            shown=false;
                         }
                     }else if(Cutnum==4){
                         GameObject[] animes = {DotAnime,PMAnime,BlinkyAnime,PinkyAnime,InkyAnime,ClydeAnime};
-                        if(!flag){
+                        if(!shown){
                             PMAnime.GetComponent<SpriteRenderer>().enabled=true;
                             BlinkyAnime.GetComponent<SpriteRenderer>().enabled=true;
                             PinkyAnime.GetComponent<SpriteRenderer>().enabled=true;
@@ -288,7 +288,7 @@ public class menuScript : MonoBehaviour {
                                 anim.SetBool("isAnime",true);
                                 anim.Play(0,0,0f);
                             }
-                            flag=true;
+                            shown=true;
                         }
                         if(NowTime>=CutTime){
                             for(int ii=0;ii<animes.Length;ii++){
@@ -300,13 +300,13 @@ public class menuScript : MonoBehaviour {
                             NowTime=0;
                             Cutnum=0;
                             CutTime=0.5f;
-                            flagnum++;
-                            flag=false;
+                            passNum++;
+                            shown=false;
                             // Two passes of phase 1 (J texts, then E texts) come before the
                             // high-score table.
-                            if(flagnum==2){
+                            if(passNum==2){
                                 OPnum=2;
-                                flagnum=0;
+                                passNum=0;
                             }else{
                                 OPnum=1;
                             }
@@ -316,26 +316,26 @@ public class menuScript : MonoBehaviour {
                 case 2:
                     NowTime+=Time.deltaTime;
                     if(Cutnum==0){
-                        if(!flag){
+                        if(!shown){
                             // Even sub-steps show a rank label and odd ones show its score. The
                             // row only advances after its score, so five rows take ten 0.5 s
                             // beats.
-                            if(flagnum0%2==0)SCOREINDEX[flagnum1].enabled=true;
-                            else SCORETEXT[flagnum1].enabled=true;
-                            flag=true;
+                            if(stepNum%2==0)SCOREINDEX[rowNum].enabled=true;
+                            else SCORETEXT[rowNum].enabled=true;
+                            shown=true;
                         }
                         if(NowTime>=CutTime){
-                            if(flagnum0%2==1)flagnum1++;
-                            flagnum0++;
+                            if(stepNum%2==1)rowNum++;
+                            stepNum++;
                             NowTime=0;
-                            flag=false;
+                            shown=false;
                             // Leaves after the last row. The table then stays up for 5 s before
                             // the logos loop again.
-                            if(flagnum1==SCOREINDEX.Length){
+                            if(rowNum==SCOREINDEX.Length){
                                 Cutnum=1;
                                 CutTime=5f;
-                                flagnum0=0;
-                                flagnum1=0;
+                                stepNum=0;
+                                rowNum=0;
                             }
                         }
                     }else if(Cutnum==1 && NowTime>=CutTime){
@@ -344,7 +344,7 @@ public class menuScript : MonoBehaviour {
                         OPnum=100;
                         Cutnum=0;
                         CutTime=1f;
-                        flag=false;
+                        shown=false;
                         tapText.SetActive(false);
                         cText.SetActive(false);
                     }
@@ -353,9 +353,9 @@ public class menuScript : MonoBehaviour {
                     break;
                 case 100:
                     NowTime+=Time.deltaTime;
-                    if(!flag){
+                    if(!shown){
                         IPLogoImage.enabled=true;
-                        flag=true;
+                        shown=true;
                     }
                     if(Cutnum==0){
                         // Linear fade over CutTime. For example, 0.25 s into a 1 s fade gives
@@ -383,15 +383,15 @@ public class menuScript : MonoBehaviour {
                             Cutnum=0;
                             NowTime=0;
                             CutTime=1f;
-                            flag=false;
+                            shown=false;
                         }
                     }
                     break;
                 case 101:
                     NowTime+=Time.deltaTime;
-                    if(!flag){
+                    if(!shown){
                         PrironoLogoImage.enabled=true;
-                        flag=true;
+                        shown=true;
                     }
                     if(Cutnum==0){
                         float alpha = Mathf.Lerp(0f,1f,NowTime/CutTime);
@@ -417,7 +417,7 @@ public class menuScript : MonoBehaviour {
                             Cutnum=0;
                             NowTime=0;
                             CutTime=5f;
-                            flag=false;
+                            shown=false;
                         }
                     }
                     break;
@@ -429,7 +429,7 @@ public class menuScript : MonoBehaviour {
                     // Gives a bool parameter such as "coffeebreak1". The animators must define one
                     // for each interlude number used.
                     string breakKey = "coffeebreak"+Cutnum.ToString();
-                    if(!flag){
+                    if(!shown){
                         // Interlude 2 runs for 6 s with its own music and the extra CoffeeBreakPin
                         // sprite. Every other number runs for 11 s with BGM[1].
                         if(Cutnum==2){
@@ -450,7 +450,7 @@ public class menuScript : MonoBehaviour {
                         BlinkyAnime.GetComponent<Animator>().Play("blinkyCoffeeBreak"+Cutnum.ToString(),0,0f);
                         aSource.loop=false;
                         aSource.Play();
-                        flag=true;
+                        shown=true;
                     }
                     if(NowTime>=CutTime){
                         PMAnime.GetComponent<Animator>().SetBool(breakKey,false);
@@ -463,23 +463,23 @@ public class menuScript : MonoBehaviour {
                         CutTime=0;
                         // Returns to idle, and endCoffeeBreak hands control back to PlayerScript.
                         OPnum=-1;
-                        flag=false;
+                        shown=false;
                         endCoffeeBreak();
                     }
                     break;
                 case 200:
                     NowTime+=Time.deltaTime;
-                    if(!flag){
+                    if(!shown){
                         LogoImage.enabled=true;
                         cText.SetActive(true);
-                        flag=true;
+                        shown=true;
                     }
                     if(NowTime>=CutTime){
                         NowTime=0;
                         OPnum=0;
                         Cutnum=0;
                         CutTime=5f;
-                        flag=false;
+                        shown=false;
                     }
                     break;
             }
@@ -582,7 +582,6 @@ public class menuScript : MonoBehaviour {
 
                     pastPos=0;
                     bool bb=true;
-                    Color redColor = Color.red;
 
                     // A tap is a release within 1 s that never turned into a swipe. Upper starts
                     // the saved stage and lower starts stage 1.
@@ -590,11 +589,11 @@ public class menuScript : MonoBehaviour {
                         centerButton=true;
                         if(MenuUpper){
                             Debug.Log("Upper Tapped");
-                            ContinueText.color = redColor;
+                            ContinueText.color = Color.red;
                         }
                         else{
                             Debug.Log("Lower Tapped");
-                            NewGameText.color = redColor;
+                            NewGameText.color = Color.red;
                             bb=false;
                         }
 
@@ -632,12 +631,11 @@ public class menuScript : MonoBehaviour {
     //200---3Dのとき
     public void init(){
 
-        // This local shadows the class field flag. The value it reads chooses between the logo
-        // intro (100) and the short logo path (200).
-        bool flag = selectLenzScript.getFlag();
+        // The first play gets the logo intro (100); after a game, the short logo path (200).
+        bool firstPlay = selectLenzScript.getFirstPlay();
         initFlag=true;
 
-        if(flag){
+        if(firstPlay){
             OPnum = 100;
         }else{
             CutTime = 1f;
@@ -653,7 +651,7 @@ public class menuScript : MonoBehaviour {
         Cutnum=ii;
         OPnum = 110;
         NowTime=0;
-        flag=false;
+        shown=false;
     }
 
     void endCoffeeBreak(){

@@ -183,10 +183,10 @@ public class selectLenzScript : MonoBehaviour {
 	public static bool getLenz(){
 		return twoLenz;
 	}
-	public static void setFlag(bool bb){
+	public static void setFirstPlay(bool bb){
 		firstPlay=bb;
 	}
-	public static bool getFlag(){
+	public static bool getFirstPlay(){
 		return firstPlay;
 	}
 	public static bool getMute(){

@@ -143,7 +143,7 @@ public class GameTests : SceneTest {
 		Wait(0.5f);
 		Assert.Equal(new[] { 1000, 700, 500, 400, 300 }, new[] { "HighScore", "Score2nd", "Score3rd", "Score4th", "Score5th" }.Select(k => PlayerPrefs.GetInt(k, 0)));
 		Assert.Equal(7, PlayerPrefs.GetInt("HighStage", 0));
-		Assert.False(selectLenzScript.getFlag());
+		Assert.False(selectLenzScript.getFirstPlay());
 		Assert.True(Shown("Logo"));
 		Assert.False(Shown("IPLogo"));
 		Assert.Equal(0, Int("stageNum"));

@@ -5,7 +5,7 @@ using Xunit;
 public class TitleTests : SceneTest {
 	[Fact]
 	public void TitleLoopRunsLogosMonstersDotsWalkAndScoresThenRoundAgain() {
-		selectLenzScript.setFlag(true);
+		selectLenzScript.setFirstPlay(true);
 		Open("game", "HighScore=12345 Score2nd=800");
 		Wait(1.5f);
 		Assert.True(Shown("IPLogo"));
