@@ -54,7 +54,7 @@ public class enemyScript : MonoBehaviour {
   /// Three states: "normal" chases or ambushes, "ijike" flees from the player, and "eyeonly" has
   /// been sent home after an attack. modeChange is the only place that switches between them.
   /// </summary>
-  string isIjike = "normal"; //normal->eyeonly->ijike
+  string ijikeMode = "normal"; //normal->eyeonly->ijike
   //ステージごとの時間
   float enemy1startTime= 5;
   float enemy2startTime =10;
@@ -79,7 +79,7 @@ public class enemyScript : MonoBehaviour {
       if (startFlag)
       {
         enemySpeedTimer += Time.deltaTime;
-        if (isIjike != "ijike")
+        if (ijikeMode != "ijike")
         {
           //ステージ番号ごとに追いかける事をさせる
           if (nowTime < modeTime)
@@ -87,13 +87,13 @@ public class enemyScript : MonoBehaviour {
             switch (enemyNum)
             {
               case 0:
-                if (isIjike == "normal")
+                if (ijikeMode == "normal")
                 {
                   agent.speed = agentSpeed;
                   //プレイヤーを目指す
                   agent.destination = target.transform.position;
                 }
-                else if (isIjike == "eyeonly")
+                else if (ijikeMode == "eyeonly")
                 {
                   eyeTime += Time.deltaTime;
                   if (Vector3.Distance(agent.destination, transform.position) <= 5 && eyeTime >= 3)
@@ -221,7 +221,7 @@ public class enemyScript : MonoBehaviour {
                     // after 3 s there.
                     if (Vector3.Distance(agent.destination, transform.position) <= 5)
                     {
-                      if (isIjike == "eyeonly")
+                      if (ijikeMode == "eyeonly")
                       {
                         eyeTime += Time.deltaTime;
                         if (eyeTime >= 3)
@@ -307,7 +307,7 @@ public class enemyScript : MonoBehaviour {
                   {
                     if (Vector3.Distance(agent.destination, transform.position) <= 5)
                     {
-                      if (isIjike == "eyeonly")
+                      if (ijikeMode == "eyeonly")
                       {
                         eyeTime += Time.deltaTime;
                         if (eyeTime >= 3)
@@ -339,7 +339,7 @@ public class enemyScript : MonoBehaviour {
                   {
                     if (Vector3.Distance(agent.destination, transform.position) <= 5)
                     {
-                      if (isIjike == "eyeonly")
+                      if (ijikeMode == "eyeonly")
                       {
                         eyeTime += Time.deltaTime;
                         if (eyeTime >= 3)
@@ -452,7 +452,7 @@ public class enemyScript : MonoBehaviour {
           agentSpeed += speedUp;
           // While the enemy is fleeing, the raised speed is stored but not applied until
           // modeChange("timeup").
-          if (isIjike != "ijike")
+          if (ijikeMode != "ijike")
           {
             agent.speed = agentSpeed;
           }
@@ -471,19 +471,19 @@ public class enemyScript : MonoBehaviour {
         // held at zero.
         agent.speed = 0;
       }
-      if (isBlink && isIjike=="ijike")
+      if (isBlink && ijikeMode=="ijike")
       {
         blinkTime += Time.deltaTime;
         // Steps fall every 0.5 s, and the first one happens at once. Material index 2 (odd count)
         // and index 1 (even count) alternate.
-        float blinkNum = 0.5f * blinkCount;
-        if (blinkTime >= blinkNum)
+        float nextBlinkTime = 0.5f * blinkCount;
+        if (blinkTime >= nextBlinkTime)
         {
           blinkCount++;
-          int blinkMax = blinkCount % 2 + 1;
+          int matNum = blinkCount % 2 + 1;
           for (int x = 0; x < enemyBody.Length; x++)
           {
-            enemyBody[x].GetComponent<Renderer>().sharedMaterial = enemyMaterial[blinkMax];
+            enemyBody[x].GetComponent<Renderer>().sharedMaterial = enemyMaterial[matNum];
           }
         }
       }
@@ -495,7 +495,7 @@ public class enemyScript : MonoBehaviour {
       {
         enemyBody[0].GetComponent<Renderer>().enabled = true;
         enemyBody[1].GetComponent<Renderer>().enabled = false;
-        if (isIjike == "normal")
+        if (ijikeMode == "normal")
         {
           enemyEyeMaterial.SetTextureOffset("_MainTex", new Vector2(0.25f, 0.25f));
         }
@@ -504,7 +504,7 @@ public class enemyScript : MonoBehaviour {
       {
         enemyBody[1].GetComponent<Renderer>().enabled = true;
         enemyBody[0].GetComponent<Renderer>().enabled = false;
-        if (isIjike == "normal")
+        if (ijikeMode == "normal")
         {
           enemyEyeMaterial.SetTextureOffset("_MainTex", new Vector2(-0.25f, 0.25f));
         }
@@ -595,7 +595,7 @@ public class enemyScript : MonoBehaviour {
   }
   public string IjikeMode()
   {
-    return isIjike;
+    return ijikeMode;
   }
   //エネミー位置教える
   public Vector3 enemyPos()
@@ -607,7 +607,7 @@ public class enemyScript : MonoBehaviour {
   {
     if (ss == "timeup")
     {
-      isIjike = "normal";
+      ijikeMode = "normal";
       isBlink = false;
       agent.speed = agentSpeed;
       for (int x = 0; x < enemyBody.Length; x++)
@@ -621,7 +621,7 @@ public class enemyScript : MonoBehaviour {
     }
     else if (ss == "ijike")
     {
-      isIjike = "ijike";
+      ijikeMode = "ijike";
       agent.speed = agentSpeedOri;
       for (int x = 0; x < enemyBody.Length; x++)
       {
@@ -633,7 +633,7 @@ public class enemyScript : MonoBehaviour {
     }
     else if (ss == "attack")
     {
-      isIjike = "eyeonly";
+      ijikeMode = "eyeonly";
       isBlink = false;
       for (int x = 0; x < enemyBody.Length; x++)
       {
