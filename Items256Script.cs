@@ -110,8 +110,7 @@ public class Items256Script : MonoBehaviour {
             // rate passes 1 on the last frame, which Slerp clamps, so the camera ends exactly on
             // endRot.
             float rate = nowTime / cutTime;
-            Quaternion ans = Quaternion.Slerp(startRot, endRot, rate);
-            campos.transform.localRotation = ans;
+            campos.transform.localRotation = Quaternion.Slerp(startRot, endRot, rate);
             if(nowTime >= cutTime){
                 cutNum = 4;
                 nowTime = 0;
@@ -146,8 +145,7 @@ public class Items256Script : MonoBehaviour {
         //視点戻す
         else if(cutNum == 5){
             float rate = nowTime / cutTime;
-            Quaternion ans = Quaternion.Slerp(endRot, startRot, rate);
-            campos.transform.localRotation = ans;
+            campos.transform.localRotation = Quaternion.Slerp(endRot, startRot, rate);
             if(nowTime >= cutTime){
                 cutNum = 6;
                 nowTime = 0;
@@ -171,8 +169,7 @@ public class Items256Script : MonoBehaviour {
         //裏回し
         else if(cutNum == 7){
             float rate = nowTime / cutTime;
-            Quaternion ans = Quaternion.Slerp(startRot, endRot2, rate);
-            campos.transform.localRotation = ans;
+            campos.transform.localRotation = Quaternion.Slerp(startRot, endRot2, rate);
             if(nowTime >= cutTime){
                 cutNum = 8;
                 nowTime = 0;
@@ -201,8 +198,7 @@ public class Items256Script : MonoBehaviour {
         }
         else if(cutNum == 9){
             float rate = nowTime / cutTime;
-            Vector3 sp = Vector3.Lerp(mazeLoc1, mazeLoc2, rate);
-            ABCmaze.transform.localPosition = sp;
+            ABCmaze.transform.localPosition = Vector3.Lerp(mazeLoc1, mazeLoc2, rate);
             if(nowTime >= cutTime){
                 cutNum = 10;
                 nowTime = 0;

@@ -41,7 +41,7 @@ public class enemy256Script : MonoBehaviour {
         enemyEyeMaterial.SetTextureOffset("_MainTex", new Vector2(0f, 0f));
     }
     public void EyeNormal(){
-        enemyEyeMaterial.mainTexture = eyeNormal as Texture;
+        enemyEyeMaterial.mainTexture = eyeNormal;
         enemyEyeMaterial.SetTextureOffset("_MainTex", new Vector2(0.25f, 0.25f)); 
     }
 
@@ -51,7 +51,7 @@ public class enemy256Script : MonoBehaviour {
         enemyBody[0].GetComponent<Renderer>().enabled = false;
         enemyBody[1].GetComponent<Renderer>().enabled = false;
         enemyBodyAlphabet.GetComponent<Renderer>().enabled = true;
-        enemyEyeMaterial.mainTexture = eyeTexture as Texture;
+        enemyEyeMaterial.mainTexture = eyeTexture;
         enemyEyeMaterial.SetTextureOffset("_MainTex", new Vector2(0f, 0.125f)); 
     }
 
@@ -60,7 +60,7 @@ public class enemy256Script : MonoBehaviour {
     /// the normal eye on quit.
     /// </summary>
     void OnApplicationQuit(){
-        enemyEyeMaterial.mainTexture = eyeNormal as Texture;
+        enemyEyeMaterial.mainTexture = eyeNormal;
         enemyEyeMaterial.SetTextureOffset("_MainTex", new Vector2(0.25f, 0.25f));        
     }
 
