@@ -95,30 +95,30 @@ public class GUIConrtol_St : MonoBehaviour {
 		int widthCnt = 5;
 		// Pages hold ten buttons and this is the last page index: 23 states give 2, 20 states give
 		// 1.
-		int tmpStateLen = stateLength / (widthCnt * 2);
+		int lastPageIdx = stateLength / (widthCnt * 2);
 
 		if(stateLength %(widthCnt*2) == 0){
-			tmpStateLen -= 1;
+			lastPageIdx -= 1;
 		}
 
 		if(GUI.Button(new Rect(posX, posY, btnSize.x/2, btnSize.y*2), "<<")){
 			btnIdx -= 1;
 			if(btnIdx < 0){
-				btnIdx = tmpStateLen;
+				btnIdx = lastPageIdx;
 			}
 		}
 
 
 		if(GUI.Button(new Rect(tmpPosX + ((btnSize.x+5)*widthCnt), posY, btnSize.x/2, btnSize.y*2),">>")){
 			btnIdx += 1;
-			if(btnIdx > tmpStateLen){
+			if(btnIdx > lastPageIdx){
 				btnIdx = 0;
 			}
 		}
 
 		// The page counter is 1-based and zero-padded, e.g. 002  /  003.
-		string tmp = (btnIdx+1).ToString("D3") + "  /  " + (tmpStateLen+1).ToString("D3");
-		GUI.Box(new Rect(posX , posY+10+btnSize.y*2, btnSize.x/2, btnSize.y/2), tmp);
+		string pageText = (btnIdx+1).ToString("D3") + "  /  " + (lastPageIdx+1).ToString("D3");
+		GUI.Box(new Rect(posX , posY+10+btnSize.y*2, btnSize.x/2, btnSize.y/2), pageText);
 
 		for(int i = btnIdx*widthCnt*2; i<stateLength; i++){
 			// A new row starts every five buttons, except at the page's first button.

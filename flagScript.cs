@@ -21,14 +21,14 @@ public class flagScript : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
     nowTime += Time.deltaTime;
-    float timLate = nowTime / cutTime;
+    float timeRate = nowTime / cutTime;
     // Spins 3° per frame, not per second, so a full turn takes 120 frames regardless of time. It
     // then rises from y0 to y1 over 0.5 s and sinks back over 0.5 s.
     if (cutNum == 0)
     {
-      float aa = 3;
-      rot += aa;
-      transform.Rotate(new Vector3(0, aa, 0));
+      float rotStep = 3;
+      rot += rotStep;
+      transform.Rotate(new Vector3(0, rotStep, 0));
       if (rot >= 360)
       {
         nowTime = 0;
@@ -41,8 +41,7 @@ public class flagScript : MonoBehaviour {
     {
       // Lerp clamps the fraction to 1, so an overshooting last frame stays at the end height. x
       // and z are pinned to 0 in local space.
-      timLate = Mathf.Lerp(y0, y1, timLate);
-      transform.localPosition = new Vector3(0, timLate, 0);
+      transform.localPosition = new Vector3(0, Mathf.Lerp(y0, y1, timeRate), 0);
 
       if (nowTime >= cutTime)
       {
@@ -53,8 +52,7 @@ public class flagScript : MonoBehaviour {
     }
     else if (cutNum == 2)
     {
-      timLate = Mathf.Lerp(y1, y0, timLate);
-      transform.localPosition = new Vector3(0, timLate, 0);
+      transform.localPosition = new Vector3(0, Mathf.Lerp(y1, y0, timeRate), 0);
 
       if (nowTime >= cutTime)
       {

@@ -48,8 +48,7 @@ public class selectLenzScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		loadingText.enabled = false;
-		int sh=Screen.height;
-		setBasePos = (sh+1)*-1;
+		setBasePos = (Screen.height+1)*-1;
 		Vector2 tmpVect2 = SettingBase.rectTransform.anchoredPosition;
 		SettingBase.rectTransform.anchoredPosition = new Vector2(tmpVect2.x, setBasePos);
 
