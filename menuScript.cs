@@ -496,11 +496,9 @@ public class menuScript : MonoBehaviour {
             }
 
         //メニューを開いているとき（サイドバイサイド）
-        }else if(openMenu && sidebyside && UnityEngine.Input.touchCount>0){
-            if(UnityEngine.Input.touchCount>0){
-                if(Input.GetTouch(0).phase==TouchPhase.Began){
-                    firstPos=Input.GetTouch(0).position.x;
-                }
+        }else if(openMenu && sidebyside && Input.touchCount>0){
+            if(Input.GetTouch(0).phase==TouchPhase.Began){
+                firstPos=Input.GetTouch(0).position.x;
             }
 
             switch(Input.GetTouch(0).phase){
@@ -614,7 +612,7 @@ public class menuScript : MonoBehaviour {
         }
 
         //Androidのホームキーで終了
-        if(Application.platform == RuntimePlatform.Android && UnityEngine.Input.GetKey(KeyCode.Home)){
+        if(Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Home)){
             Application.Quit();
             return;
         }
