@@ -7,7 +7,7 @@ public class dummyBoardScript : MonoBehaviour {
     private float cutTime;
     public Image IMG;
     public Sprite[] DummySprite;
-    private int num;
+    private int spriteNum;
 
 	void Start () {
         // Each board gets its own random interval so boards do not flip in step.
@@ -21,12 +21,12 @@ public class dummyBoardScript : MonoBehaviour {
 	}
 
     private void changeBoard(){
-        num++;
+        spriteNum++;
         // Wraps to 0 after the last sprite; element 0 is first shown only after a full cycle.
-        if(num == DummySprite.Length){
-            num = 0;
+        if(spriteNum == DummySprite.Length){
+            spriteNum = 0;
         }
-        IMG.sprite = DummySprite[num];
+        IMG.sprite = DummySprite[spriteNum];
         nowTime = 0;
         cutTime = Random.Range(0.5f, 2f);
     }
